@@ -28,7 +28,7 @@ public class MenuController : MonoBehaviour
 
     public void Instructions()
     {
-
+        SceneManager.LoadScene("Instructions");
     }
 
     public void Restart()
