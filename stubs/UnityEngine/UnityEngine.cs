@@ -11,7 +11,7 @@ namespace UnityEngine;
 
 public static class Engine
 {
-    public static List<GameObject> objects = new();
+    internal static List<GameObject> objects = new();
     static List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new();
     static HashSet<(Collider, Collider)> contacts = new();
 
@@ -33,12 +33,13 @@ public static class Engine
         foreach (var (a, b) in now.Except(contacts))
             a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
         contacts = now;
-        foreach (var b in Live<MonoBehaviour>().Where(b => b.enabled && !b.started))
+        var behaviours = Live<MonoBehaviour>();
+        foreach (var b in behaviours.Where(b => b.enabled && !b.started))
         {
             b.started = true;
             b.SendMessage("Start");
         }
-        foreach (var b in Live<MonoBehaviour>().Where(b => b.enabled))
+        foreach (var b in behaviours.Where(b => b.enabled))
             b.SendMessage("Update");
         foreach (var r in routines.Where(r => r.due <= Time.time + 1e-4f && !r.owner.gameObject.destroyed).ToList())
         {
