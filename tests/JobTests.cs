@@ -84,7 +84,7 @@ public class JobTests
         Arena.Run("110");
         Assert.Equal("18", player.scoreUI.text);
         Arena.Run("890");
-        Assert.Equal((false, 1, 3, 0f), (WhipController.special, player.multipler, player.numLinks, player.special.value));
+        Assert.Equal((false, 1, 4, 0f), (WhipController.special, player.multipler, player.numLinks, player.special.value));
         Assert.Equal(5, player.chain.GetComponentsInChildren<Rigidbody>().Length);
     }
 

@@ -131,7 +131,6 @@ public class PlayerController : MonoBehaviour
             numLinks = numLinks - 1;
             stamina.maxValue = stamina.maxValue - 10;
         }
-        numLinks--;
 
         // update local rotation
         chainTip.localRotation = Quaternion.Euler(Vector3.zero);
