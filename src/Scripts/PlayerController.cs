@@ -92,7 +92,7 @@ public class PlayerController : MonoBehaviour
     void GrowChain ()
     {
         // spawn chain cap
-        GameObject newChainStep = (GameObject)Instantiate(chainLink, chainTip.position, chainTip.rotation);
+        GameObject newChainStep = Instantiate(chainLink, chainTip.position, chainTip.rotation);
         newChainStep.transform.parent = chain.transform;
 
         // update joints
