@@ -108,7 +108,7 @@ public class PlayerController : MonoBehaviour
         chainSpeedLimit = chainSpeedLimit + 2;
         throwSpeed = throwSpeed + 2;
         numLinks = numLinks + 1;
-        special.value = special.value + 6666f/1000f;
+        special.value = special.value + 6.666f;
         stamina.maxValue = stamina.maxValue + 10;
     }
 
