@@ -115,17 +115,17 @@ public class PlayerController : MonoBehaviour
     public void ShrinkChain()
     {
         // shroter chain
-        Rigidbody tempJoint = resetLink.connectedBody;
-        chainTip.position = tempJoint.transform.position;
+        Rigidbody nextLink = resetLink.connectedBody;
+        chainTip.position = nextLink.transform.position;
         resetLink.connectedBody = chainControl;
         prevJoint = resetLink;
 
         // strip abilities
         while (numLinks > 4)
         {
-            Rigidbody add = tempJoint;
-            tempJoint = tempJoint.GetComponent<ConfigurableJoint>().connectedBody;
-            Destroy(add.gameObject);
+            Rigidbody link = nextLink;
+            nextLink = nextLink.GetComponent<ConfigurableJoint>().connectedBody;
+            Destroy(link.gameObject);
             chainSpeedLimit = chainSpeedLimit - 2;
             throwSpeed = throwSpeed - 2;
             numLinks = numLinks - 1;
